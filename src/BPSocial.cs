@@ -283,11 +283,18 @@ public class BPSocial : MonoBehaviour
 			actionAfterLogin = ActionFacebook.PostScreenShot;
 			StartCoroutine (LoginForPushlishAction ());
 		} else {
-			WWWForm wwwForm = new WWWForm ();
-			wwwForm.AddBinaryData ("image", postScreenshot_texture.EncodeToPNG ());
-			wwwForm.AddField ("message", content);
-			FB.API ("/me/photos", HttpMethod.POST, PostPhotoCallBack, wwwForm);
+			StartCoroutine (PostPhoto (content));
 		}
+	}
+
+	// The screenshot is read at the end of the frame, so the photo goes up after it.
+	IEnumerator PostPhoto (string content)
+	{
+		yield return new WaitForEndOfFrame ();
+		WWWForm wwwForm = new WWWForm ();
+		wwwForm.AddBinaryData ("image", postScreenshot_texture.EncodeToPNG ());
+		wwwForm.AddField ("message", content);
+		FB.API ("/me/photos", HttpMethod.POST, PostPhotoCallBack, wwwForm);
 	}
 
 	void PostPhotoCallBack (FBResult result)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's value types and small static classes (vectors, colours, maths, time, log).
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -116,6 +117,10 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogException(Exception exception) { Log(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace); }
+		public static void LogException(Exception exception)
+		{
+			string trace = (exception.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System.")) ?? "";
+			Log(exception.GetType().Name + ": " + exception.Message + " " + trace);
+		}
 	}
 }
