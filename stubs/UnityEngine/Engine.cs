@@ -63,7 +63,7 @@ namespace UnityEngine
 			foreach (Behaviour b in Behaviours().ToList())
 				if (b.started && b.enabledFlag && b.go.activeInHierarchy && !b.destroyed) Send(b, "LateUpdate");
 			RunRoutines(true);
-			foreach (var d in doomed.Where(d => d.Value <= now + 1e-6).ToList()) { doomed.Remove(d); Kill(d.Key); }
+			foreach (var d in doomed.Where(d => d.Value <= now + 1e-4).ToList()) { doomed.Remove(d); Kill(d.Key); }
 			Input.EndFrame();
 			if (pendingScene != null) Load(pendingScene);
 		}
@@ -205,7 +205,7 @@ namespace UnityEngine
 			foreach (Routine r in routines.ToList())
 			{
 				if (r.done) continue;
-				if (endOfFrame ? r.endOfFrame : (!r.endOfFrame && r.wakeAt <= now + 1e-6 && (r.waitFor == null || r.waitFor.done) && r.startFrame < Time.frameCount))
+				if (endOfFrame ? r.endOfFrame : (!r.endOfFrame && r.wakeAt <= now + 1e-4 && (r.waitFor == null || r.waitFor.done) && r.startFrame < Time.frameCount))
 					Advance(r);
 			}
 		}
@@ -250,7 +250,7 @@ namespace UnityEngine
 		{
 			foreach (Invocation i in invokes.ToList())
 			{
-				for (int n = 0; n < 1000 && invokes.Contains(i) && i.at <= now + 1e-6 && !i.owner.destroyed; n++)
+				for (int n = 0; n < 1000 && invokes.Contains(i) && i.at <= now + 1e-4 && !i.owner.destroyed; n++)
 				{
 					if (!i.owner.go.activeInHierarchy) break;
 					if (i.rate < 0) invokes.Remove(i); else i.at += i.rate;
