@@ -51,7 +51,6 @@ public class EnemyControler : MonoBehaviour
         Invoke("GetArrItemInMap", 0.5f);
         speedEnemy = 2f;
         anim = GetComponent<Animator>();
-        GameContext.numberEnemy++;
     }
 
     // Update is called once per frame

@@ -29,6 +29,7 @@ public class PosBoom : MonoBehaviour {
 			posBoom = other.gameObject;
 			i = GameUtil.Instance().getI(posBoom);
 			j = GameUtil.Instance().getJ(posBoom);
+			name = "posboom " + i + " " + j;
 		}
 	}
 

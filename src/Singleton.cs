@@ -74,8 +74,8 @@ public class Singleton {
 
 		for(int i=0; i< arr.Length; i++) { //duyệt từ phần tử đầu đến phần tử cuối của arr
 
-			output[i % m, i / m] = arr[i]; // ví dụ như là i = 15, m = 5, (i % m) chia lấy phần dư = 0, còn (i/m) = 15 / 5 = 3 
-			/* Với trường hợp trên, output[0][3] = arr[15]; */
+			output[i / n, i % n] = arr[i]; // ví dụ như là i = 15, n = 5, hàng (i / n) = 3, cột (i % n) chia lấy phần dư = 0
+			/* Với trường hợp trên, output[3][0] = arr[15]; */
 		}
 
 		return output; //Trả về chính là mảng 2 chiều (không biết có sai từ ngữ gì k) 
