@@ -119,4 +119,18 @@ public class EditorTests : GameTest
 		Assert.Equal(11, File.ReadAllLines(file).Length);
 		Assert.Contains(rows[0], Printed);
 	}
+
+	[Fact]
+	public void ViewMapPlaysTheDrawnMap()
+	{
+		Load("UserMap");
+		Do("click btnBox", "click background 3 4", "click btnTreeUndestroy", "click background 2 2", "click Enemy5", "click background 6 20");
+		Do("button InitUserMap.ViewMap", "wait 1.1");
+		Assert.Equal("MainGame", Application.loadedLevelName);
+		Assert.Equal("itemmap", Find("item 3 4").tag);
+		Assert.NotNull(Find("undestroy 2 2"));
+		Assert.Equal(Find("map 6 20").transform.position, Find("Enemy5(Clone)").transform.position);
+		Assert.Equal(Find("map 1 1").transform.position, PlayerControler.Instance.transform.position);
+		Assert.Equal("1/1", Find("numberEnemyText").GetComponent<UILabel>().text);
+	}
 }
