@@ -150,7 +150,9 @@ public static class MainGameScene
 		GameObject flower = new GameObject("flower");
 		flower.transform.position = new Vector3(-5.5f, 2, 0);
 		flower.AddComponent<SpriteRenderer>();
-		flower.AddComponent<BoxCollider2D>().isTrigger = true;
+		BoxCollider2D flowerBox = flower.AddComponent<BoxCollider2D>();
+		flowerBox.size = new Vector2(0.4f, 0.4f);
+		flowerBox.isTrigger = true;
 		flower.AddComponent<BomNo>();
 		flower.AddComponent<BoomTrigger>();
 		GameObject sun = new GameObject("sun");

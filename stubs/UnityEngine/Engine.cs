@@ -196,7 +196,7 @@ namespace UnityEngine
 
 		internal static void StopCoroutines(MonoBehaviour owner, Func<Routine, bool> which)
 		{
-			if (owner == null) return;
+			if ((object)owner == null) return;
 			foreach (Routine r in routines.Where(r => r.owner == (object)owner && which(r)).ToList()) { r.done = true; routines.Remove(r); }
 		}
 

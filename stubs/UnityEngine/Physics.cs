@@ -120,7 +120,7 @@ namespace UnityEngine
 						if (touching && triggers.Add(key)) Message(d, o, d is Collider ? "OnTriggerEnter" : "OnTriggerEnter2D");
 						else if (!touching && triggers.Remove(key)) Message(d, o, d is Collider ? "OnTriggerExit" : "OnTriggerExit2D");
 					}
-					else if (a.Overlaps(b))
+					else if (d is Collider && a.Overlaps(b))
 					{
 						Box wasD, wasO;
 						bool hadD = last.TryGetValue(d, out wasD), hadO = last.TryGetValue(o, out wasO);

@@ -30,6 +30,17 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void EnemiesTargetTheCellsBesideThePlayer()
+	{
+		Load("MainGame");
+		Do("wait 2.6", "joystick 90 1.5");
+		EnemyControler enemy = Object.FindObjectOfType<EnemyControler>();
+		enemy.GetArrItemInMap();
+		Assert.Contains(Find("map 1 3"), enemy.objs);
+		Assert.DoesNotContain(Find("map 1 2"), enemy.objs);
+	}
+
+	[Fact]
 	public void PathRunsOverWalkableCellsOrIsEmpty()
 	{
 		int from = PathFinder.GetCell(1, 1), to = PathFinder.GetCell(1, 4);
