@@ -23,19 +23,6 @@ public class DialogTests : GameTest
 	}
 
 	[Fact]
-	public void AcceptedInviteWithNoLivesGivesALifeAndARespawn()
-	{
-		Play();
-		Object.Destroy(PlayerControler.Instance.gameObject);
-		GameContext.NUMBER_LIVES_PLAYER = 0;
-		Do("button GameMananger.ShowDialogInviteFB", "button GameMananger.InviteOK", "wait 0.3");
-		Assert.NotNull(PlayerControler.Instance);
-		Assert.Equal(Find("map 1 1").transform.position, PlayerControler.Instance.transform.position);
-		Assert.Equal(GameContext.infoLife, Label("notification"));
-		Assert.Equal(0, GameContext.NUMBER_LIVES_PLAYER);
-	}
-
-	[Fact]
 	public void CancelledInviteClosesWithoutRewardAndDecliningEndsTheGame()
 	{
 		Play();

@@ -16,7 +16,7 @@ public class PlayTests : GameTest
 	// The player comes 1 s in and takes the joystick 1.5 s later; its spawn shield lasts until about 8 s.
 	void Play() { Load("MainGame"); Do("wait 2.6"); }
 
-	// Holds an enemy still on a cell beside the player's bomb as it goes off.
+	// Holds an enemy still on a cell (beside the player's bomb as it goes off, or on the player).
 	static void PutInBlast(GameObject enemy, string cell)
 	{
 		enemy.GetComponent<EnemyControler>().enabled = false;
@@ -163,20 +163,30 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void WithNoLivesLeftDeathOffersTheInviteThenGameOver()
+	public void EnemyTouchWithNoLivesLeftOffersTheInviteOnceThenGameOver()
 	{
 		Play();
+		Do("wait 5.5");
 		GameContext.NUMBER_LIVES_PLAYER = 0;
-		GameContext.isShield = false;
-		Player.StopAllCoroutines();
-		GameContext.isShield = false;
-		Player.StartCoroutine(Player.PlayerDie2());
+		GameObject enemy = Find("Enemy3(Clone)");
+		PutInBlast(enemy, "map 1 1");
 		Do("wait 1.1");
 		Assert.NotNull(Find("DialogInviteFB"));
 		Assert.Equal(GameContext.titleDialogInviteFB_life, Label("lblDialogInviteFB"));
-		Do("button GameMananger.InviteCancel", "wait 0.2");
+		Do("button GameMananger.InviteOK", "wait 0.3");
+		Assert.Equal(GameContext.infoLife, Label("notification"));
+		Assert.Equal(At("map 1 1"), Player.transform.position);
+		Assert.Equal(0, GameContext.NUMBER_LIVES_PLAYER);
+		Do("wait 7.2");
+		Assert.False(GameContext.gameOver);
+		PutInBlast(enemy, "map 1 3");
+		Do("wait 0.1");
+		PutInBlast(enemy, "map 1 1");
+		Do("wait 1.1");
+		Assert.Null(Find("DialogInviteFB"));
+		Assert.True(GameContext.gameOver);
 		Assert.NotNull(Find("DialogGameOver"));
-		Assert.Equal("2", GameContext.NUMBER_LIVES_PLAYER.ToString());
+		Assert.Equal(9, enemy.GetComponent<Animator>().GetInteger("StateEnemy"));
 	}
 
 	[Fact]
