@@ -9,7 +9,7 @@ namespace GoogleMobileAds.Api
 	public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
 
 	public class AdSize { public static readonly AdSize SmartBanner = new AdSize(); }
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Top }
 
 	public class AdRequest
 	{

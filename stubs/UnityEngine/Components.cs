@@ -42,7 +42,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 			GameObject one = new GameObject("One shot audio");
@@ -97,13 +96,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Object
 	{
 		public int width, height;
 		Color[] pixels;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		/// <summary>Nothing is rendered, so the screen reads black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -113,7 +111,6 @@ namespace UnityEngine
 					if (destX + x < width && destY + y < height) pixels[(destY + y) * width + destX + x] = Color.black;
 		}
 		public void Apply() { }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		/// <summary>No image encoder here: the raw RGBA bytes of the pixels.</summary>
 		public byte[] EncodeToPNG() { return pixels.SelectMany(c => new[] { c.r, c.g, c.b, c.a }).Select(v => (byte)(v * 255)).ToArray(); }
 	}

@@ -187,8 +187,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Routine r = new Routine { owner = owner, name = name };
-			r.stack.Push(routine);
+			Routine r = new Routine { owner = owner, name = name, routine = routine };
 			routines.Add(r);
 			Advance(r);
 			return r;
@@ -205,45 +204,30 @@ namespace UnityEngine
 			foreach (Routine r in routines.ToList())
 			{
 				if (r.done) continue;
-				if (endOfFrame ? r.endOfFrame : (!r.endOfFrame && r.wakeAt <= now + 1e-4 && (r.waitFor == null || r.waitFor.done) && r.startFrame < Time.frameCount))
+				if (endOfFrame ? r.endOfFrame : (!r.endOfFrame && r.wakeAt <= now + 1e-4 && r.startFrame < Time.frameCount))
 					Advance(r);
 			}
 		}
 
 		static void Advance(Routine r)
 		{
-			r.endOfFrame = false; r.waitFor = null; r.wakeAt = 0; r.startFrame = Time.frameCount;
-			while (!r.done)
-			{
-				IEnumerator e = r.stack.Peek();
-				bool more;
-				try { more = e.MoveNext(); }
-				catch (Exception ex) { Fail(ex); more = false; r.stack.Clear(); }
-				if (!more)
-				{
-					if (r.stack.Count > 0) r.stack.Pop();
-					if (r.stack.Count == 0) { r.done = true; routines.Remove(r); }
-					continue;
-				}
-				object y = e.Current;
-				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
-				if (y is WaitForSeconds w) r.wakeAt = now + w.seconds;
-				else if (y is WaitForEndOfFrame) r.endOfFrame = true;
-				else if (y is Coroutine c) r.waitFor = c;
-				return;
-			}
+			r.endOfFrame = false; r.wakeAt = 0; r.startFrame = Time.frameCount;
+			bool more;
+			try { more = r.routine.MoveNext(); }
+			catch (Exception ex) { Fail(ex); more = false; }
+			if (!more) { r.done = true; routines.Remove(r); return; }
+			if (r.routine.Current is WaitForSeconds w) r.wakeAt = now + w.seconds;
+			else if (r.routine.Current is WaitForEndOfFrame) r.endOfFrame = true;
 		}
 
 		internal class Routine : Coroutine
 		{
 			public MonoBehaviour owner;
 			public string name;
-			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+			public IEnumerator routine;
 			public double wakeAt;
 			public bool endOfFrame;
-			public Coroutine waitFor;
 			public int startFrame;
-			public bool Has(IEnumerator e) { return stack.Contains(e); }
 		}
 
 		static void RunInvokes()

@@ -19,7 +19,7 @@ namespace UnityEngine
 	public class Collider2D : Component
 	{
 		public Vector2 offset;
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		public bool isTrigger;
 		public bool enabled = true;
 	}
@@ -187,14 +187,13 @@ namespace UnityEngine
 			return hit.collider != null;
 		}
 
-		/// <summary>OnMouseEnter/Over/Exit/Down/Up go to the collider under Input.mousePosition, as the engine sends them.</summary>
+		/// <summary>OnMouseOver/Exit/Down/Up go to the collider under Input.mousePosition, as the engine sends them.</summary>
 		internal static void Mouse()
 		{
 			Camera cam = Camera.main;
 			RaycastHit hit;
 			Collider under = cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider : null;
 			if (over && under != over) Engine.SendAll(over.gameObject, "OnMouseExit", null);
-			if (under && under != over) Engine.SendAll(under.gameObject, "OnMouseEnter", null);
 			over = under;
 			if (under) Engine.SendAll(under.gameObject, "OnMouseOver", null);
 			if (Input.GetMouseButtonDown(0) && under) { pressed = under; Engine.SendAll(under.gameObject, "OnMouseDown", null); }

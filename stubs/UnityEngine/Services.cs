@@ -30,13 +30,11 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && (GetKey(KeyCode.Mouse0) || GetKey(KeyCode.LeftControl)); }
 
@@ -73,7 +71,7 @@ namespace UnityEngine
 				values = new Dictionary<string, object>();
 				if (File.Exists(filePath))
 					foreach (string[] p in File.ReadAllLines(filePath).Select(l => l.Split(new[] { '\t' }, 3)).Where(p => p.Length == 3))
-						values[p[0]] = p[1] == "int" ? int.Parse(p[2]) : p[1] == "float" ? float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) : (object)p[2];
+						values[p[0]] = p[1] == "int" ? int.Parse(p[2]) : (object)p[2];
 				return values;
 			}
 		}
@@ -83,16 +81,11 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
-			File.WriteAllLines(filePath, Values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t"
-				+ Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture)));
+			File.WriteAllLines(filePath, Values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "string") + "\t" + p.Value));
 		}
 	}
 
