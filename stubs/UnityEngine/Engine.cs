@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static Action<string> SceneBuilder;
-		public static readonly List<Exception> Errors = new List<Exception>();
 
 		internal static readonly List<GameObject> world = new List<GameObject>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -36,7 +35,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in world.Where(g => g.transform.parent == null).ToList()) Kill(g);
-			world.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear(); Errors.Clear();
+			world.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear();
 			Physics.Reset();
 			Input.Clear();
 			now = 0; Time.frameCount = 0; pendingScene = null;
@@ -52,7 +51,7 @@ namespace UnityEngine
 		{
 			now += Time.deltaTime;
 			Time.frameCount++;
-			foreach (Behaviour b in Behaviours().Where(b => !b.started).ToList())
+			foreach (Behaviour b in Behaviours().ToList())
 				if (!b.started && b.enabledFlag && b.go.activeInHierarchy && !b.destroyed) { b.started = true; Send(b, "Start"); }
 			Physics.Step();
 			Physics.Mouse();
@@ -106,11 +105,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) if (!mb.destroyed) Send(mb, message, arg);
 		}
 
-		static void Fail(Exception ex)
-		{
-			Errors.Add(ex);
-			Debug.LogException(ex);
-		}
+		static void Fail(Exception ex) { Debug.LogException(ex); }
 
 		internal static void Awaken(Component c)
 		{
