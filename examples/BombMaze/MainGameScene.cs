@@ -47,7 +47,7 @@ public static class MainGameScene
 		GameObject[] enemies = new GameObject[4];
 		for (int k = 0; k < 4; k++)
 		{
-			GameObject enemy = enemies[k] = Thing(Engine.Prefab("Enemy" + (k + 2)), "Enemy", 0.4f, true);
+			GameObject enemy = enemies[k] = Thing(Engine.Prefab("Enemy" + (k + 2)), "Enemy", 0.3f, true);
 			enemy.AddComponent<Animator>();
 			EnemyControler ec = enemy.AddComponent<EnemyControler>();
 			ec.key = k + 1;
