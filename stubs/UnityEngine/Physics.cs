@@ -98,7 +98,6 @@ namespace UnityEngine
 				.Where(c => (c is Collider || c is Collider2D) && Live(c)).ToList();
 			foreach (var pair in triggers.Where(p => !Live(p.Item1) || !Live(p.Item2)).ToList()) triggers.Remove(pair);
 			foreach (var pair in collisions.Where(p => !Live(p.Item1) || !Live(p.Item2)).ToList()) collisions.Remove(pair);
-			foreach (Component c in last.Keys.Where(c => !Live(c)).ToList()) last.Remove(c);
 
 			var stay = triggers.ToList();
 			Dictionary<Component, Box> now = all.ToDictionary(c => c, c => new Box(c));
