@@ -224,7 +224,7 @@ public class Draw : MonoBehaviour
 					GameObject island = Instantiate ( listItem [20], new Vector3(game_obj.transform.position.x,game_obj.transform.position.y, 0f), game_obj.transform.rotation) as GameObject;
 					island.name = "island " + e + " " + f;
 					UserLevelMap.SetValueMatrix(e,f,21);
-					if (e > 0 && f > 0) {
+					if (e > 0 && f > 2) {
 						UserLevelMap.SetValueMatrix (e - 1, f, 50);
 						UserLevelMap.SetValueMatrix (e - 1, f - 1, 50);
 						UserLevelMap.SetValueMatrix (e - 1, f - 2, 50);
@@ -367,7 +367,7 @@ public class Draw : MonoBehaviour
 					GameObject lake = Instantiate ( listItem [35], new Vector3(game_obj.transform.position.x,game_obj.transform.position.y, 0f), game_obj.transform.rotation) as GameObject;
 					lake.name = "lake " + e + " " + f;
 					UserLevelMap.SetValueMatrix(e,f,36);
-					if (e > 0 && f > 0) {
+					if (e > 0 && f > 1) {
 						UserLevelMap.SetValueMatrix (e - 1, f, 50);
 						UserLevelMap.SetValueMatrix (e - 1, f - 1, 50);
 						UserLevelMap.SetValueMatrix (e - 1, f - 2, 50);

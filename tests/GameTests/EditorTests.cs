@@ -53,6 +53,11 @@ public class EditorTests : GameTest
 		Assert.Equal(50, UserLevelMap.userMap[8, 7]);
 		Assert.Equal(21, UserLevelMap.userMap[2, 20]);
 		Assert.Equal("50", Saved(1, 17));
+		// Near the left edge the marks would fall off the map: the island is drawn and saved alone.
+		Do("click background 4 1");
+		Assert.Equal("21", Saved(4, 1));
+		Assert.NotNull(Find("island 4 1"));
+		Assert.DoesNotContain("Exception", Printed);
 	}
 
 	[Fact]
