@@ -24,7 +24,9 @@ public class BoomPlayer : MonoBehaviour
 			return;
 		fired = true;
 		Blast(gameObject, nhanhbom, itemBonus, GameContext.typeBomPlayer, key);
-		// The bomb comes back to the player.
+		// The bomb comes back to the player, but not after the win, which has carried the count over already.
+		if (GameContext.gameWin)
+			return;
 		GameContext.numberInitBom++;
 		if (PlayerControler.Instance)
 			PlayerControler.Instance.curNumberBoom = GameContext.numberInitBom;

@@ -31,12 +31,17 @@ public class ShopManager : MonoBehaviour
 		GameUtil.SaveCoin(PlayerPrefs.GetInt("TotalCoin") + value);
 	}
 
+	private int notificationsShown;
+
 	public IEnumerator showNotification(string text)
 	{
+		int shown = ++notificationsShown;
 		notification.text = text;
 		notification.gameObject.SetActive(true);
 		yield return new WaitForSeconds(1.5f);
-		notification.gameObject.SetActive(false);
+		// A later notification keeps the label for its own 1.5 s.
+		if (shown == notificationsShown)
+			notification.gameObject.SetActive(false);
 	}
 
 	public void ActiveRemoteBomb()

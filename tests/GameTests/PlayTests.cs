@@ -199,10 +199,13 @@ public class PlayTests : GameTest
 		Assert.Equal("1/2", Label("numberEnemyText"));
 		Do("wait 0.5");
 		Assert.Null(Find("Enemy4(Clone)"));
-		Do("button GameMananger.SpawnBomb");
+		// A second bomb, dropped on 1 3, still lies at the win.
+		GameContext.numberInitBom = 2;
+		Do("button GameMananger.SpawnBomb", "joystick 90 0.4", "button GameMananger.SpawnBomb");
 		PutInBlast(Find("Enemy3(Clone)"), "map 2 1");
-		Do("wait 2.1");
+		Do("wait 1.7");
 		Assert.True(GameContext.gameWin);
+		Assert.NotNull(Find("BoomPlayer 1 3"));
 		Assert.Equal("0/2", Label("numberEnemyText"));
 		Assert.Equal(2, PlayerPrefs.GetInt("MaxLevelUnlock"));
 		Assert.Equal(3, PlayerPrefs.GetInt("StarLevel1"));
@@ -211,10 +214,13 @@ public class PlayTests : GameTest
 		Assert.Equal(1, InterstitialAd.Last.ShownCount);
 		Assert.True(BannerView.Last.IsShown);
 		Assert.Equal(Player.curNumberBoom, GameContext.numberInitBom);
+		int carried = GameContext.numberInitBom;
 		Assert.Equal(1, Find("star1").transform.childCount);
 		Assert.Equal(0, Find("star3").transform.childCount);
 		Do("wait 1.7");
 		Assert.Equal(1, Find("star3").transform.childCount);
+		Assert.Null(Find("BoomPlayer 1 3"));
+		Assert.Equal(carried, GameContext.numberInitBom);
 		Do("wait 2");
 		int coins = PlayerPrefs.GetInt("TotalCoin");
 		Assert.InRange(coins, 500, 699);
@@ -258,8 +264,11 @@ public class PlayTests : GameTest
 		Bonus(1);
 		Assert.Equal(3f, GameContext.speedPlayer);
 		Assert.Equal(GameContext.notifiMaxSpeed, Label("notification"));
+		Do("wait 1.3");
 		Bonus(2);
 		Assert.True(GameContext.isRemoteBomb);
+		Do("wait 1");
+		Assert.Equal(GameContext.infoRemoteBomb, Label("notification"));
 		Bonus(3);
 		Assert.Equal(2, GameContext.numberInitBom);
 		Assert.Equal(2, Player.curNumberBoom);
