@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using Microsoft.VisualBasic.FileIO;
 using UnityEngine;
 using Xunit;
 
@@ -108,7 +110,8 @@ public class EditorTests : GameTest
 	[Fact]
 	public void LevelFileIsCreatedOnceWrittenAsRowsAndRead()
 	{
-		Directory.CreateDirectory(Path.Combine(dir, "LevelData"));
+		// The game's data folder as shipped, copied beside the tests by the build.
+		FileSystem.CopyDirectory(Path.Combine(AppContext.BaseDirectory, "Assets"), dir);
 		Load("UserMap");
 		Do("click btnBox", "click background 0 2", "button InitUserMap.ShowPopUpCreatLevel", "type 7", "button InitUserMap.CreatLevelFile");
 		string file = Path.Combine(dir, "LevelData", "level7.txt");
