@@ -92,8 +92,7 @@ public static class MainGameScene
 		gsc.Enemy4 = enemies[2];
 		gsc.Enemy5 = enemies[3];
 
-		GameObject managerObj = new GameObject("GameMananger");
-		managerObj.AddComponent<AudioSource>().clip = new AudioClip();
+		GameObject managerObj = Music("GameMananger");
 		GameMananger gm = managerObj.AddComponent<GameMananger>();
 		gm.DialogGameWin = Child("DialogGameWin", ui);
 		for (int s = 1; s <= 3; s++)
@@ -138,8 +137,7 @@ public static class MainGameScene
 		ads.adUnitID = "banner-unit";
 		ads.interUnitID = "interstitial-unit";
 
-		GameObject music = new GameObject("BackgroundMusic");
-		music.AddComponent<AudioSource>().clip = new AudioClip();
+		GameObject music = Music("BackgroundMusic");
 		music.AddComponent<BackgroundMusic>();
 
 		GameObject button = new GameObject("ButtonBoom");
@@ -182,6 +180,16 @@ public static class MainGameScene
 		GameObject obj = prefab ? Engine.Prefab(name) : new GameObject(name);
 		obj.transform.parent = parent;
 		obj.transform.localPosition = Vector3.zero;
+		return obj;
+	}
+
+	// An object with a sound source whose clip is there before it wakes, as a scene file holds it.
+	static GameObject Music(string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.SetActive(false);
+		obj.AddComponent<AudioSource>().clip = new AudioClip();
+		obj.SetActive(true);
 		return obj;
 	}
 

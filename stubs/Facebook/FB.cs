@@ -21,9 +21,7 @@ namespace Facebook
 
 	public class FBAppRequestsFilterGroup
 	{
-		public string name;
-		public List<string> ids;
-		public FBAppRequestsFilterGroup(string name, List<string> ids) { this.name = name; this.ids = ids; }
+		public FBAppRequestsFilterGroup(string name, List<string> ids) { }
 	}
 
 	public static class FB

@@ -20,7 +20,6 @@ namespace GoogleMobileAds.Api
 	{
 		public event EventHandler<EventArgs> AdLoaded, AdOpened, AdClosing, AdClosed, AdLeftApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
-		public string AdUnitId;
 		public bool Loaded, Destroyed;
 
 		public void LoadAd(AdRequest request)
@@ -33,11 +32,9 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView : Ad
 	{
-		public AdSize Size;
-		public AdPosition Position;
 		public bool IsShown;
 		public static BannerView Last;
-		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; Size = adSize; Position = position; Last = this; }
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { Last = this; }
 		public void Show() { IsShown = !Destroyed; }
 		public void Hide() { IsShown = false; }
 		public new void Destroy() { base.Destroy(); IsShown = false; }
@@ -47,7 +44,7 @@ namespace GoogleMobileAds.Api
 	{
 		public int ShownCount;
 		public static InterstitialAd Last;
-		public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; Last = this; }
+		public InterstitialAd(string adUnitId) { Last = this; }
 		public bool IsLoaded() { return Loaded; }
 		// A shown ad is used up.
 		public void Show() { if (Loaded) ShownCount++; Loaded = false; }

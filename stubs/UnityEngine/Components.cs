@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 	}
@@ -40,6 +39,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool isPlaying { get; private set; }
+		// Play on awake, as the engine's default: a source with a clip plays when its object wakes.
+		void Awake() { if (clip != null) Play(); }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)

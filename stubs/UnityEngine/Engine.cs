@@ -30,6 +30,8 @@ namespace UnityEngine
 			pendingScene = null;
 			Application.loadedLevelName = scene;
 			if (SceneBuilder != null) SceneBuilder(scene);
+			// What the new scene destroyed in Awake goes before its first frame, so it gets no Start.
+			KillDue();
 		}
 
 		public static void Reset()
@@ -62,7 +64,7 @@ namespace UnityEngine
 			foreach (Behaviour b in Behaviours().ToList())
 				if (b.started && b.enabledFlag && b.go.activeInHierarchy && !b.destroyed) Send(b, "LateUpdate");
 			RunRoutines(true);
-			foreach (var d in doomed.Where(d => d.Value <= now + 1e-4).ToList()) { doomed.Remove(d); Kill(d.Key); }
+			KillDue();
 			Input.EndFrame();
 			if (pendingScene != null) Load(pendingScene);
 		}
@@ -136,6 +138,11 @@ namespace UnityEngine
 		internal static void Destroy(Object obj, float t)
 		{
 			if (obj) doomed.Add(new KeyValuePair<Object, double>(obj, now + t));
+		}
+
+		static void KillDue()
+		{
+			foreach (var d in doomed.Where(d => d.Value <= now + 1e-4).ToList()) { doomed.Remove(d); Kill(d.Key); }
 		}
 
 		static void Kill(Object obj)
@@ -251,13 +258,14 @@ namespace UnityEngine
 
 		static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform) };
 
-		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = CloneTree(source, null, map);
 			copy.name = source.name + "(Clone)";
-			if (place) { copy.transform.position = position; copy.transform.localRotation = rotation; }
+			copy.transform.position = position;
+			copy.transform.localRotation = rotation;
 			foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
 				for (Type t = pair.Key.GetType(); !engineBases.Contains(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -269,7 +277,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject g = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = source.active };
+			GameObject g = new GameObject(source.name) { tag = source.tag, active = source.active };
 			map[source] = g;
 			map[source.transform] = g.transform;
 			if (parent != null) { g.transform.parentTransform = parent; parent.children.Add(g.transform); }

@@ -12,6 +12,7 @@ public class SceneTests : GameTest
 		GameMananger gm = GameMananger.Instance;
 		UIPlaySound button = Find("btnPause").GetComponent<UIPlaySound>();
 		AudioSource music = gm.GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
 
 		gm.changeSound();
 		Assert.Equal("off sound", gm.spriteSound.spriteName);
@@ -78,6 +79,14 @@ public class SceneTests : GameTest
 		Assert.True(InterstitialAd.Last.IsLoaded());
 		ShowAdmob.Instance.DestroyInter();
 		Assert.True(InterstitialAd.Last.Destroyed);
+
+		// The next level's own ShowAdmob goes in its Awake and makes no banner: the live one's stays.
+		BannerView live = BannerView.Last;
+		GameContext.numberEnemy = 1;
+		GameScreenControl.Instance.minusEnemy();
+		Do("button GameMananger.NextLevel", "wait 0.1");
+		Assert.Equal("MainGame", Application.loadedLevelName);
+		Assert.Same(live, BannerView.Last);
 	}
 
 	[Fact]
