@@ -8,7 +8,7 @@ using Facebook;
 // The start: loads a scene (first argument, default "MainGame") and runs the typed commands, one a line.
 public static class Program
 {
-	const string Usage = "commands: wait S | joystick ANGLE S | tap NAME | click NAME | key KEYCODE | type TEXT | button TYPE.METHOD | cancel | show [PREFIX] | prefs";
+	const string Usage = "commands: wait S | joystick ANGLE S | tap NAME | click NAME | click X Y | key KEYCODE | type TEXT | button TYPE.METHOD | cancel | show [PREFIX] | prefs";
 
 	public static void Main(string[] args)
 	{
@@ -40,7 +40,10 @@ public static class Program
 			break;
 		case "tap": EasyTouch.Tap(Find(arg)); Engine.Frame(); break;
 		case "click":
-			Input.mousePosition = Camera.main.WorldToScreenPoint(Find(arg).transform.position);
+			// At a world point "X Y", or at an object's centre.
+			string[] xy = arg.Split(' ');
+			Vector3 at = xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y) ? new Vector3(x, y) : Find(arg).transform.position;
+			Input.mousePosition = Camera.main.WorldToScreenPoint(at);
 			Engine.Frame();
 			Input.SetMouseButton(0, true);
 			Engine.Frame();

@@ -10,10 +10,9 @@ public class OtherTests : GameTest
 	public void ClickOnGroundSendsTheAgentThere()
 	{
 		Load("NavMesh");
-		Find("Ground").transform.position = new Vector3(1, 1, 0);
-		Do("click Ground", "wait 2");
-		Assert.True(Vector3.Distance(new Vector3(1, 1, -0.05f), Find("Agent").transform.position) < 1e-4f);
-		Assert.Contains("(1.0, 1.0, -0.1)", Printed);
+		Do("click 3 2", "wait 2.5");
+		Assert.True(Vector3.Distance(new Vector3(3, 2, -0.05f), Find("Agent").transform.position) < 1e-4f);
+		Assert.Contains("(3.0, 2.0, -0.1)", Printed);
 	}
 
 	[Fact]
