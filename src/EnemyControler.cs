@@ -227,7 +227,7 @@ public class EnemyControler : MonoBehaviour
                         }
                     }
 
-                    var step = listStep.OrderBy(d => d.Count).First(d => d.Count > 1);
+                    var step = listStep.OrderBy(d => d.Count).FirstOrDefault(d => d.Count > 1) ?? new ArrayList();
 
                     if (step.Count != 0)
                     {
@@ -283,7 +283,7 @@ public class EnemyControler : MonoBehaviour
                     }
                 }
 
-                var step = listStep.OrderBy(d => d.Count).First(d => d.Count > 1);
+                var step = listStep.OrderBy(d => d.Count).FirstOrDefault(d => d.Count > 1) ?? new ArrayList();
                 if (step.Count != 0)
                 {
                     for (int j = 0; j < step.Count; j++)
@@ -482,7 +482,7 @@ public class EnemyControler : MonoBehaviour
             {
                 listStep.Add(s);
             }
-            var step = listStep.OrderBy(d => d.Count).First(d => d.Count > 2);
+            var step = listStep.OrderBy(d => d.Count).First(d => d.Count > 1);
 
             for (int j = 0; j < step.Count; j++)
             {
@@ -581,7 +581,7 @@ public class EnemyControler : MonoBehaviour
     void GetListObjAroundObj(int i, int j)
     {
         listObjAroundObj = new List<GameObject>();
-        if (i >= 0)
+        if (i > 0)
         {
             int i1 = i - 1;
             if (listItem.Contains(GetObject(i1, j)) && !listObjAroundObj.Contains(GetObject(i1, j)))
@@ -599,7 +599,7 @@ public class EnemyControler : MonoBehaviour
             }
         }
 
-        if (j >= 0)
+        if (j < GameContext.maxJ)
         {
             int j1 = j + 1;
             if (listItem.Contains(GetObject(i, j1)) && !listObjAroundObj.Contains(GetObject(i, j1)))
@@ -608,7 +608,7 @@ public class EnemyControler : MonoBehaviour
             }
         }
 
-        if (j < GameContext.maxJ)
+        if (j > 0)
         {
             int j1 = j - 1;
             if (listItem.Contains(GetObject(i, j1)) && !listObjAroundObj.Contains(GetObject(i, j1)))
@@ -649,7 +649,7 @@ public class EnemyControler : MonoBehaviour
                         }
                     }
 
-                    if (j > 0)
+                    if (j < GameContext.maxJ)
                     {
                         int j1 = j + 1;
                         if (listItem.Contains(GetObject(i, j1)) && !listObjAroundObj.Contains(GetObject(i, j1)))
@@ -658,7 +658,7 @@ public class EnemyControler : MonoBehaviour
                         }
                     }
 
-                    if (j < GameContext.maxJ)
+                    if (j > 0)
                     {
                         int j1 = j - 1;
                         if (listItem.Contains(GetObject(i, j1)) && !listObjAroundObj.Contains(GetObject(i, j1)))
@@ -695,7 +695,7 @@ public class EnemyControler : MonoBehaviour
         if (j < GameContext.maxJ)
         {
             int j1 = j + 1;
-            if (listItem.Contains(gsc.GetObjectCanDestroy(i, j1)))
+            if (gsc.listItemCanDestroy.Contains(gsc.GetObjectCanDestroy(i, j1)))
             {
                 GameContext.SetValueMatrix(GameContext.curLevelMap, i, j1, value);
             }
@@ -714,6 +714,7 @@ public class EnemyControler : MonoBehaviour
     public GameObject GetObject(int i, int j)
     {
         string objName = "map " + i + " " + j;
+        obj2 = null;
         foreach (var obj in listItem)
         {
             if (obj.name.Equals(objName))
@@ -726,6 +727,7 @@ public class EnemyControler : MonoBehaviour
 
     GameObject GetOtherObject(int i, int j) {
         string objName = "item " + i + " " + j;
+        obj3 = null;
         foreach (var obj in arrItemInMap)
         {
             if (obj.name.Equals(objName))
@@ -816,7 +818,7 @@ public class EnemyControler : MonoBehaviour
                     }
                 }
 
-                var step = listStep.OrderBy(d => d.Count).First(d => d.Count > 2);
+                var step = listStep.OrderBy(d => d.Count).FirstOrDefault(d => d.Count > 2) ?? listStep.First();
 
                 for (int j = 0; j < step.Count; j++)
                 {

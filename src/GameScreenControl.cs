@@ -453,6 +453,7 @@ public class GameScreenControl : MonoBehaviour
     public GameObject GetObject(int i, int j)
     {
         string name = "map " + i + " " + j;
+        obj2 = null;
         foreach (GameObject item in listAllItem)
         {
             if (item.name.Equals(name))
@@ -467,6 +468,7 @@ public class GameScreenControl : MonoBehaviour
     public GameObject GetObjectCanDestroy(int i, int j)
     {
         string name = "item " + i + " " + j;
+        objCandestroy = null;
         foreach (GameObject item in listAllItem)
         {
             if (item.name.Equals(name))
@@ -481,6 +483,7 @@ public class GameScreenControl : MonoBehaviour
     GameObject itemMap;
     public GameObject GetObject2(int i, int j)
     {
+        itemMap = null;
         foreach (GameObject item in listAllItem)
         {
             // Every object in listAllItem must be named "prefix i j" so that getI and getJ can

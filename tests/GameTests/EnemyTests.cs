@@ -41,6 +41,55 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void EnemyWithLittleInReachStaysOrStepsToTheCellBeside()
+	{
+		Load("MainGame");
+		Do("wait 1.6");
+		EnemyControler enemy = Find("Enemy4(Clone)").GetComponent<EnemyControler>(), other = Find("Enemy3(Clone)").GetComponent<EnemyControler>();
+		enemy.enabled = other.enabled = false;
+		Vector3 start = enemy.transform.position, otherStart = other.transform.position;
+		// Walled in on 1 9: nothing in reach, with a bonus of another key and with none.
+		GameContext.SetValueMatrix(0, 1, 8, 36);
+		GameContext.SetValueMatrix(0, 2, 9, 36);
+		GameObject bonus = new GameObject("bonus");
+		bonus.AddComponent<ItemBonus>().key = enemy.key + 1;
+		enemy.MoveEnemy2();
+		bonus.SetActive(false);
+		enemy.MoveEnemy2();
+		Assert.Equal(start, enemy.transform.position);
+		// Only the cell below in reach: the first steps go there.
+		GameContext.SetValueMatrix(0, 2, 9, 0);
+		GameContext.SetValueMatrix(0, 3, 9, 36);
+		enemy.MoveEnemy();
+		enemy.MoveEnemy();
+		Assert.True(enemy.transform.position.y < start.y);
+		other.MoveTo(5, 8);
+		other.MoveTo(5, 8);
+		Assert.True(other.transform.position.x < otherStart.x);
+	}
+
+	[Fact]
+	public void LookupsOfAbsentTilesGiveNothing()
+	{
+		Load("MainGame");
+		Do("wait 1.6");
+		GameScreenControl gsc = GameScreenControl.Instance;
+		gsc.GetListAllItem();
+		gsc.GetListItemCandestroy();
+		EnemyControler enemy = Object.FindObjectOfType<EnemyControler>();
+		Assert.Equal(Find("map 1 1"), gsc.GetObject(1, 1));
+		Assert.Null(gsc.GetObject(0, 0));
+		Assert.Equal(Find("item 1 5"), gsc.GetObjectCanDestroy(1, 5));
+		Assert.Null(gsc.GetObjectCanDestroy(1, 6));
+		Assert.NotNull(gsc.GetObject2(1, 5));
+		Assert.Null(gsc.GetObject2(11, 0));
+		Assert.Equal(Find("map 1 1"), enemy.GetObject(1, 1));
+		Assert.Null(enemy.GetObject(0, 0));
+		enemy.setValueCellBoomTrigger(1, 4, 99);
+		Assert.Equal(99, GameContext.mapLevel[0, 1, 5]);
+	}
+
+	[Fact]
 	public void PathRunsOverWalkableCellsOrIsEmpty()
 	{
 		int from = PathFinder.GetCell(1, 1), to = PathFinder.GetCell(1, 4);
