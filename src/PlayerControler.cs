@@ -83,13 +83,15 @@ public class PlayerControler : MonoBehaviour {
 	public void StartProtectPlayer()
 	{
 		// Started by name so StopProtectPlayer can stop it. StopCoroutine(string) does not stop
-		// the 7 second spawn shield, which Start launches without a name.
+		// the 7 second spawn shield's coroutine, which Start launches without a name.
 		StartCoroutine("ProtectPlayer", 20f);
 	}
 
 	public void StopProtectPlayer()
 	{
 		StopCoroutine("ProtectPlayer");
+		GameContext.isShield = false;
+		shield.SetActive(false);
 	}
 
 	private bool _move = false;
@@ -131,7 +133,7 @@ public class PlayerControler : MonoBehaviour {
 
 	private int currentDirection;
 	/// <summary>
-	/// Angle ranges: up (-45, 45), right (45, 130), down beyond ±130, left (-135, -45). The first
+	/// Angle ranges: up (-45, 45), right (45, 130), down beyond 130 or below -135, left (-135, -45). The first
 	/// frame in a new direction only snaps to the cell centre and restores speed. Actual movement
 	/// starts on the next frame.
 	/// </summary>
@@ -170,7 +172,7 @@ public class PlayerControler : MonoBehaviour {
 					MoveRight();
 				}
 			}
-			if(130 < angle || angle < -130)
+			if(130 < angle || angle < -135)
 			{
 				if(currentDirection != DIRECTION_DOWN)
 				{
@@ -404,7 +406,7 @@ public class PlayerControler : MonoBehaviour {
 	private bool isCollItem;
 	void OnCollisionExit(Collision coll)
 	{
-		if(coll.gameObject.tag == "itemmap" || coll.gameObject.tag == "itemmap" )
+		if(coll.gameObject.tag == "itemmap" || coll.gameObject.tag == "undestroy" )
 		{
 			if(GameContext.speedPlayer == 0)
 			{

@@ -312,5 +312,8 @@ public class PlayTests : GameTest
 		Assert.True(GameContext.isShield);
 		Do("wait 0.2");
 		Assert.False(GameContext.isShield);
+		Bonus(10);
+		Player.StopProtectPlayer();
+		Assert.False(GameContext.isShield || Player.shield.activeSelf);
 	}
 }
