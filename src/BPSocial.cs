@@ -212,6 +212,7 @@ public class BPSocial : MonoBehaviour
 	public void GetListFriendCallBack (FBResult result)
 	{
 		if (!string.IsNullOrEmpty (result.Error)) {
+			friends = null;
 			onActionFinishCallback (ActionFacebook.InviteFriend, ActionState.Error);
 		} else {
 			var resultDictionary = Json.Deserialize (result.Text) as Dictionary<string,object>;

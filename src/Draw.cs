@@ -417,8 +417,7 @@ public class Draw : MonoBehaviour
 				
 
 			}/* foreach */
+			listOBj.Clear ();
 		}/* == null */
-
-		listOBj.Clear ();
 	}
 }

@@ -146,7 +146,9 @@ public class InitUserMap : MonoBehaviour
 
 	public void CreatLevelFile()
 	{
-		int a = int.Parse (textfield.text);
+		int a;
+		if (!int.TryParse (textfield.text, out a))
+			return;
 		string level = "level" + a + ".txt";
 		filePath = Application.dataPath + "/LevelData/"+ level;
 		Singleton.Instance ().CreatNewTXT (filePath);

@@ -121,8 +121,8 @@ public class ShowAdmob : MonoBehaviour {
 	
 	public void ShowInter()
 	{
-		RequestInterstitial();
 		interstitial.Show();
+		RequestInterstitial();
 	}
 
 	public void DestroyInter()
