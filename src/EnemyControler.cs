@@ -40,8 +40,8 @@ public class EnemyControler : MonoBehaviour
     GameObject bom;
     private static List<GameObject> listObjAroundObj;
     private List<GameObject> listStandBoomTrigger;
-    private GameObject obj2;
-    private GameObject obj3;
+    private GameObject objMap;
+    private GameObject objItem;
 
     // Use this for initialization
     void Start()
@@ -174,7 +174,7 @@ public class EnemyControler : MonoBehaviour
                 foreach (BoomEnemy bomb in bombs)
                 {
                     GetArrItemInMap();
-                    bomb.gameObject.GetComponent<BoomEnemy>().removeStand();
+                    bomb.removeStand();
                 }
                 tranhbom();
 
@@ -342,22 +342,22 @@ public class EnemyControler : MonoBehaviour
 
         if (_i < x && _j == y)
         {
-            dir = 2;
+            dir = DOWN;
             anim.SetInteger("StateEnemy", 2);
         }
         else if (_i > x && _j == y)
         {
-            dir = 1;
+            dir = UP;
             anim.SetInteger("StateEnemy", 1);
         }
         else if (_j > y && _i == x)
         {
-            dir = 4;
+            dir = LEFT;
             anim.SetInteger("StateEnemy", 4);
         }
         else if (_j < y && _i == x)
         {
-            dir = 3;
+            dir = RIGHT;
             anim.SetInteger("StateEnemy", 3);
         }
 
@@ -406,19 +406,19 @@ public class EnemyControler : MonoBehaviour
                     GetArrItemInMap();
                     StartCoroutine("setMove");
 
-                    if (dir == 1)
+                    if (dir == UP)
                     {
                         anim.SetInteger("StateEnemy", 5);
                     }
-                    else if (dir == 2)
+                    else if (dir == DOWN)
                     {
                         anim.SetInteger("StateEnemy", 6);
                     }
-                    else if (dir == 3)
+                    else if (dir == RIGHT)
                     {
                         anim.SetInteger("StateEnemy", 7);
                     }
-                    else if (dir == 4)
+                    else if (dir == LEFT)
                     {
                         anim.SetInteger("StateEnemy", 8);
                     }
@@ -500,22 +500,22 @@ public class EnemyControler : MonoBehaviour
 
         if (_i < i1 && _j == j1)
         {
-            dir = 2;
+            dir = DOWN;
             anim.SetInteger("StateEnemy", 2);
         }
         else if (_i > i1 && _j == j1)
         {
-            dir = 1;
+            dir = UP;
             anim.SetInteger("StateEnemy", 1);
         }
         else if (_j > j1 && _i == i1)
         {
-            dir = 4;
+            dir = LEFT;
             anim.SetInteger("StateEnemy", 4);
         }
         else if (_j < j1 && _i == i1)
         {
-            dir = 3;
+            dir = RIGHT;
             anim.SetInteger("StateEnemy", 3);
         }
         if (listCell != null)
@@ -531,19 +531,19 @@ public class EnemyControler : MonoBehaviour
                 {
                     index = 0;
 
-                    if (dir == 1)
+                    if (dir == UP)
                     {
                         anim.SetInteger("StateEnemy", 5);
                     }
-                    else if (dir == 2)
+                    else if (dir == DOWN)
                     {
                         anim.SetInteger("StateEnemy", 6);
                     }
-                    else if (dir == 3)
+                    else if (dir == RIGHT)
                     {
                         anim.SetInteger("StateEnemy", 7);
                     }
-                    else if (dir == 4)
+                    else if (dir == LEFT)
                     {
                         anim.SetInteger("StateEnemy", 8);
                     }
@@ -714,28 +714,28 @@ public class EnemyControler : MonoBehaviour
     public GameObject GetObject(int i, int j)
     {
         string objName = "map " + i + " " + j;
-        obj2 = null;
+        objMap = null;
         foreach (var obj in listItem)
         {
             if (obj.name.Equals(objName))
             {
-                obj2 = obj;
+                objMap = obj;
             }
         }
-        return obj2;
+        return objMap;
     }
 
     GameObject GetOtherObject(int i, int j) {
         string objName = "item " + i + " " + j;
-        obj3 = null;
+        objItem = null;
         foreach (var obj in arrItemInMap)
         {
             if (obj.name.Equals(objName))
             {
-                obj3 = obj;
+                objItem = obj;
             }
         }
-        return obj3;
+        return objItem;
     }
 
     void OnTriggerEnter(Collider other)
@@ -835,22 +835,22 @@ public class EnemyControler : MonoBehaviour
 
         if (_i < i1 && _j == j1)
         {
-            dir = 2;
+            dir = DOWN;
             anim.SetInteger("StateEnemy", 2);
         }
         else if (_i > i1 && _j == j1)
         {
-            dir = 1;
+            dir = UP;
             anim.SetInteger("StateEnemy", 1);
         }
         else if (_j > j1 && _i == i1)
         {
-            dir = 4;
+            dir = LEFT;
             anim.SetInteger("StateEnemy", 4);
         }
         else if (_j < j1 && _i == i1)
         {
-            dir = 3;
+            dir = RIGHT;
             anim.SetInteger("StateEnemy", 3);
         }
         if (listCell != null)
@@ -867,19 +867,19 @@ public class EnemyControler : MonoBehaviour
                     firstStep++;
                     index = 0;
 
-                    if (dir == 1)
+                    if (dir == UP)
                     {
                         anim.SetInteger("StateEnemy", 5);
                     }
-                    else if (dir == 2)
+                    else if (dir == DOWN)
                     {
                         anim.SetInteger("StateEnemy", 6);
                     }
-                    else if (dir == 3)
+                    else if (dir == RIGHT)
                     {
                         anim.SetInteger("StateEnemy", 7);
                     }
-                    else if (dir == 4)
+                    else if (dir == LEFT)
                     {
                         anim.SetInteger("StateEnemy", 8);
                     }
