@@ -140,9 +140,7 @@ public class GameScreenControl : MonoBehaviour
 
     public int numberItem()
     {
-        GameObject[] objArray = GameObject.FindGameObjectsWithTag("itemmap");
-        int length = objArray.Length + 1;
-        return length;
+        return GameObject.FindGameObjectsWithTag("itemmap").Length + 1;
     }
 
     private void InitPlayer()
@@ -449,19 +447,19 @@ public class GameScreenControl : MonoBehaviour
         return null;
     }
 
-    GameObject obj2;
+    GameObject objMap;
     public GameObject GetObject(int i, int j)
     {
         string name = "map " + i + " " + j;
-        obj2 = null;
+        objMap = null;
         foreach (GameObject item in listAllItem)
         {
             if (item.name.Equals(name))
             {
-                obj2 = item;
+                objMap = item;
             }
         }
-        return obj2;
+        return objMap;
     }
 
     GameObject objCandestroy;
