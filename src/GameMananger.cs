@@ -75,7 +75,7 @@ public class GameMananger : MonoBehaviour
     /// Driven by InvokeRepeating. Each call adds one until the label shows the full bonus, then it
     /// cancels itself. For example, coinBonus 350 ends at "+ 350".
     /// </summary>
-    void testNumber()
+    void countCoinBonus()
     {
         if (number <= coinBonus - 1)
         {
@@ -84,7 +84,7 @@ public class GameMananger : MonoBehaviour
         }
         else
         {
-            CancelInvoke("testNumber");
+            CancelInvoke("countCoinBonus");
         }
     }
 
@@ -132,7 +132,7 @@ public class GameMananger : MonoBehaviour
             // Random.Range with ints excludes the max, so one star pays 300 to 399 coins.
             coinBonus = Random.Range(300, 400);
             ShopManager.Instance.AddCoin(coinBonus);
-            InvokeRepeating("testNumber", 0.1f, .001f);
+            InvokeRepeating("countCoinBonus", 0.1f, .001f);
         }
     }
 
@@ -150,7 +150,7 @@ public class GameMananger : MonoBehaviour
                 // Two stars pay 400 to 499 coins.
                 coinBonus = Random.Range(400, 500);
                 ShopManager.Instance.AddCoin(coinBonus);
-                InvokeRepeating("testNumber", 0.1f, .001f);
+                InvokeRepeating("countCoinBonus", 0.1f, .001f);
             }
 
         }
@@ -166,7 +166,7 @@ public class GameMananger : MonoBehaviour
             Quaternion.identity) as GameObject;
             itemEffect.transform.parent = listStar[2].transform;
             ShopManager.Instance.AddCoin(coinBonus);
-            InvokeRepeating("testNumber", 0.1f, .001f);
+            InvokeRepeating("countCoinBonus", 0.1f, .001f);
 
         }
     }
@@ -228,16 +228,16 @@ public class GameMananger : MonoBehaviour
         ShowDialogGameOver();
     }
 
-    private void callBackInviteFriend(ActionFacebook action, ActionState statae)
+    private void callBackInviteFriend(ActionFacebook action, ActionState state)
     {
         fade.SetActive(false);
         GameContext.isPause = false;
         StartCoroutine(GameUtil.Instance().HideDialog(DialogInviteFB));
         joystick.SetActive(true);
 
-        // State 0 counts as success. The dialog closes and play resumes on any outcome. If the
-        // clock is still out, the next countdown tick shows game over.
-        if (action == ActionFacebook.InviteFriend && (int)statae == 0)
+        // The dialog closes and play resumes on any outcome. If the clock is still out, the next
+        // countdown tick shows game over.
+        if (action == ActionFacebook.InviteFriend && state == ActionState.Success)
         {
             InviteFriendSuccess();
         }
