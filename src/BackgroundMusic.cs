@@ -29,10 +29,10 @@ public class BackgroundMusic : MonoBehaviour {
 		if (stateMusic == 0) {
 			_as.Play();
 		}
-		if (stateMusic == 1) {
+		if (stateMusic == SoundManager.SOUND_OFF) {
 			_as.Pause();
 		}
-		if(stateMusic == 2) {
+		if(stateMusic == SoundManager.SOUND_ON) {
 			_as.Play();
 		}
 	}

@@ -12,7 +12,7 @@ public class SoundManager : MonoBehaviour
 
     public static void SoundConfig()
     {
-        soundEnabled = PlayerPrefs.GetInt("StateSound") == SOUND_OFF ? false : true;
+        soundEnabled = PlayerPrefs.GetInt("StateSound") != SOUND_OFF;
         // Finds only active buttons, so callers run it after showing a dialog to reach that
         // dialog's buttons.
         UIPlaySound[] Buttons = FindObjectsOfType(typeof(UIPlaySound)) as UIPlaySound[];
@@ -31,7 +31,7 @@ public class SoundManager : MonoBehaviour
 
     public static void PlaySound(AudioClip clip)
     {
-        soundEnabled = PlayerPrefs.GetInt("StateSound") == SOUND_OFF ? false : true;
+        soundEnabled = PlayerPrefs.GetInt("StateSound") != SOUND_OFF;
         if (!soundEnabled)
         {
             return;
