@@ -41,18 +41,16 @@ public class InitUserMap : MonoBehaviour
 		{
 			for(int j = 0; j < UserLevelMap.maxJLevelMap; j++)
 			{
-				int haa = i;
-				int hhh = j;
-				if (UserLevelMap.userMap [haa, hhh] == 0) {
+				if (UserLevelMap.userMap [i, j] == 0) {
 					GameObject tile = Instantiate (background,new Vector3 (j * 0.5f, -i * 0.5f), transform.rotation) as GameObject;
-					tile.name = "background " + haa + " " + hhh;
+					tile.name = "background " + i + " " + j;
 					tile.transform.parent = Map.transform;
 				}
 				//thêm undesyoy
-				else if(UserLevelMap.userMap[haa, hhh] == 6)
+				else if(UserLevelMap.userMap[i, j] == 6)
 				{
 					GameObject tile = Instantiate (itemUndestroy,new Vector3 (j * 0.5f, -i * 0.5f), transform.rotation) as GameObject;
-					tile.name = "undestroy " + haa + " " + hhh;
+					tile.name = "undestroy " + i + " " + j;
 					tile.transform.parent = Map.transform;
 				}
 			}
@@ -70,7 +68,7 @@ public class InitUserMap : MonoBehaviour
 								GameObject objectHit = hit.transform.gameObject;
 
 								if (objectHit.tag == "background") {
-										touchList.Add (objectHit as GameObject);
+										touchList.Add (objectHit);
 								}
 
 								//touchList2 de chua gach cat
