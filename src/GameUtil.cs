@@ -21,16 +21,12 @@ public class GameUtil
 	/// </summary>
 	public int getI(GameObject obj)
 	{
-		string[] nameObject = obj.name.Split(' ');
-		int i = int.Parse(nameObject[1]);
-		return i;
+		return int.Parse(obj.name.Split(' ')[1]);
 	}
 	
 	public int getJ(GameObject obj)
 	{
-		string[] nameObject = obj.name.Split(' ');
-		int j = int.Parse(nameObject[2]);
-		return j;
+		return int.Parse(obj.name.Split(' ')[2]);
 	}
 
     public void ShowDialog(GameObject dialog)

@@ -487,9 +487,9 @@ public class PlayerControler : MonoBehaviour {
 				}else{
 					GameContext.gameOver = true;
 					GameObject[] ens = GameObject.FindGameObjectsWithTag("Enemy");
-					foreach(GameObject item1 in ens)
+					foreach(GameObject enemy in ens)
 					{
-						item1.GetComponent<Animator>().SetInteger("StateEnemy", 9);
+						enemy.GetComponent<Animator>().SetInteger("StateEnemy", 9);
 					}
 
 					GameMananger.Instance.ShowDialogGameOver();
@@ -528,9 +528,9 @@ public class PlayerControler : MonoBehaviour {
 				{
 					GameContext.gameOver = true;
 					GameObject[] ens = GameObject.FindGameObjectsWithTag("Enemy");
-					foreach(GameObject item1 in ens)
+					foreach(GameObject enemy in ens)
 					{
-						item1.GetComponent<Animator>().SetInteger("StateEnemy", 9);
+						enemy.GetComponent<Animator>().SetInteger("StateEnemy", 9);
 					}
 					GameMananger.Instance.ShowDialogGameOver();
 				}
@@ -545,15 +545,11 @@ public class PlayerControler : MonoBehaviour {
 	/// </summary>
 	private int getI(GameObject obj)
 	{
-				string[] ss = obj.name.Split(' ');
-				int sI = int.Parse(ss[1]);
-				return sI;
+				return int.Parse(obj.name.Split(' ')[1]);
 	}
 
 	private int getJ(GameObject obj)
 	{
-				string[] ss = obj.name.Split(' ');
-				int sI = int.Parse(ss[2]);
-				return sI;
+				return int.Parse(obj.name.Split(' ')[2]);
 	}
 }
