@@ -14,8 +14,8 @@ public class ButtonBoom : MonoBehaviour {
 		ratio=3*Screen.width/(float)(4*Screen.height);
 		
 		size = guiTexture.pixelInset;
-		float resizeWidth = (float)Screen.width / origW;
-		float resizeHeight = (float)Screen.width / origW;
+		float resizeWidth = Screen.width / origW;
+		float resizeHeight = Screen.width / origW;
 		size.x = size.x * resizeWidth;
 		size.y = size.y * resizeHeight;
 		size.width = size.width * resizeWidth;

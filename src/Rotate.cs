@@ -26,7 +26,7 @@ public class Rotate : MonoBehaviour
 	IEnumerator UpdateRotate ()
 	{
 		while (true) {
-			yield return new WaitForSeconds (0.0166666675f);
+			yield return new WaitForSeconds (1f / 60f);
 			rotation.z -= speed;
 			trans.localRotation = Quaternion.Euler (rotation);
 		}
